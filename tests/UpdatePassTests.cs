@@ -73,11 +73,16 @@ namespace Telbeno.Lmo.AutoUpdater.Tests
         }
 
         [Fact]
-        public void NoVersionDataUrlGivesNothingToUpdate()
+        public void MissingOrUnreachableVersionData()
         {
             using (new UserFolder().Load("<EnableTrace>true</EnableTrace>"))
             {
                 Assert.Null(new VersionDataLoader().GetDownloadAndInstallData);
+            }
+            // EntryPoint logs an InvalidOperationException, which a failed download is.
+            using (new UserFolder().Load("<VersionDataUrl>http://127.0.0.1:9/VersionData.xml</VersionDataUrl>"))
+            {
+                Assert.ThrowsAny<InvalidOperationException>(() => new VersionDataLoader().GetDownloadAndInstallData);
             }
         }
     }
