@@ -166,7 +166,6 @@ namespace Telbeno.Lmo.AutoUpdater
                             + (endTime.ToString() + (" \nNew End Time is : \t" 
                             + newEndTime.ToString()))))))));
 
-            doesCallComingInBetween = true;
             // Both bounds are inclusive.
             if (((currentTime >= startTime) 
                         && (currentTime <= newEndTime)))
