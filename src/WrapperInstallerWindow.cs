@@ -56,10 +56,10 @@ namespace Telbeno.Lmo.AutoUpdater
             Retry.Content = Resource.AutoUpdaterRetry;
             Exit.Content = Resource.AutoUpdaterExit;
             lblNote.Content = Resource.AutoUpdaterNote;
-            textBlock1.Text = Resource.AutoUpdaterMessage1;
-            textBlock2.Text = Resource.AutoUpdaterMessage2;
-            textBlock3.Text = Resource.AutoUpdaterHeaderMessage1;
-            textBlock4.Text = Resource.AutoUpdaterHeaderMessage2;
+            textBlockMessage1.Text = Resource.AutoUpdaterMessage1;
+            textBlockMessage2.Text = Resource.AutoUpdaterMessage2;
+            textBlockHeaderMessage1.Text = Resource.AutoUpdaterHeaderMessage1;
+            textBlockHeaderMessage2.Text = Resource.AutoUpdaterHeaderMessage2;
         }
     }
 }
